@@ -1,0 +1,12 @@
+namespace Configuration.Generator.Shared.XmlModels
+{
+    /// <summary>
+    /// One choice of a dropdown.
+    /// </summary>
+    public class CollectionItem
+    {
+        public string Name { get; set; }
+
+        public int Value { get; set; }
+    }
+}

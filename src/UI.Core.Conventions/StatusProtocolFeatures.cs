@@ -1,0 +1,15 @@
+using System;
+
+namespace UI.Core.Conventions
+{
+    /// <summary>
+    /// What the connected device's firmware supports.
+    /// </summary>
+    [Flags]
+    public enum StatusProtocolFeatures
+    {
+        None = 0,
+        FileUploadByPathSupported = 1,
+        FileInfoRequestSupported = 2
+    }
+}
