@@ -7,9 +7,6 @@ using System.Windows.Input;
 
 namespace Teltonika.WPF.Base
 {
-    /// <summary>
-    /// An ICommand whose action is awaitable through ExecuteAsync.
-    /// </summary>
     public class AsyncCommand : ICommand
     {
         private readonly Func<CancellationToken, Task> _execute;

@@ -6,9 +6,6 @@ using System.Runtime.CompilerServices;
 
 namespace Teltonika.WPF.Base
 {
-    /// <summary>
-    /// Raises PropertyChanged when SetProperty changes a field.
-    /// </summary>
     public abstract class BindableBase : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;

@@ -1,6 +1,7 @@
 // Stand-in for the tracking device at the far end of the cable. It listens on loopback and answers
 // CommandExecutor's packets (ushort id, int payload length, payload, little-endian): files are kept
 // in memory, IO values come from a table its caller fills, and any other request is echoed back.
+// A request with id N is answered by N + 1 and the answer's payload, or by Nack and an ASCII reason.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -13,9 +14,6 @@ using System.Threading.Tasks;
 
 namespace Stubs
 {
-    /// <summary>
-    /// Answers a request with id N by N + 1 and the answer's payload, or by Nack and an ASCII reason.
-    /// </summary>
     public class DeviceStandIn : IDisposable
     {
         // The device's side of the ids in UI.Core.Helpers.Enums.AdvancedCommand.
@@ -36,8 +34,8 @@ namespace Stubs
 
         public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
 
-        public ConcurrentDictionary<string, (byte[] Bytes, DateTime Written)> Files { get; } =
-            new ConcurrentDictionary<string, (byte[] Bytes, DateTime Written)>();
+        public ConcurrentDictionary<string, (byte[] Bytes, uint Written)> Files { get; } =
+            new ConcurrentDictionary<string, (byte[] Bytes, uint Written)>();
 
         public ConcurrentDictionary<int, string> IoValues { get; } = new ConcurrentDictionary<int, string>();
 
@@ -93,14 +91,13 @@ namespace Stubs
             {
                 case FileUpload:
                     int end = Array.IndexOf(payload, (byte)0);
-                    Files[text.Substring(0, end)] = (payload.Skip(end + 1).ToArray(), DateTime.UtcNow);
+                    Files[text.Substring(0, end)] = (payload.Skip(end + 1).ToArray(), (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
                     return new byte[0];
                 case FileDownload:
                     return Find(text).Bytes;
                 case FileInfo:
-                    (byte[] Bytes, DateTime Written) file = Find(text);
-                    uint timeStamp = (uint)(file.Written - new DateTime(1970, 1, 1)).TotalSeconds;
-                    return BitConverter.GetBytes(timeStamp).Concat(BitConverter.GetBytes((uint)file.Bytes.Length)).ToArray();
+                    (byte[] Bytes, uint Written) file = Find(text);
+                    return BitConverter.GetBytes(file.Written).Concat(BitConverter.GetBytes((uint)file.Bytes.Length)).ToArray();
                 case FileDelete:
                     // Nothing is deleted unless every path is there.
                     string[] paths = text.Split('\0');
@@ -117,9 +114,9 @@ namespace Stubs
             }
         }
 
-        private (byte[] Bytes, DateTime Written) Find(string path)
+        private (byte[] Bytes, uint Written) Find(string path)
         {
-            return Files.TryGetValue(path, out (byte[] Bytes, DateTime Written) file)
+            return Files.TryGetValue(path, out (byte[] Bytes, uint Written) file)
                 ? file
                 : throw new KeyNotFoundException($"No file {path}");
         }

@@ -4,9 +4,6 @@ using Microsoft.Win32;
 
 namespace Teltonika.WPF.Base.Extras
 {
-    /// <summary>
-    /// Asks the user for a file to open.
-    /// </summary>
     public class OpenFileDialogAdapter
     {
         private readonly OpenFileDialog _dialog;

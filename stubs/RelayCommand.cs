@@ -5,9 +5,6 @@ using System.Windows.Input;
 
 namespace Teltonika.WPF.Base
 {
-    /// <summary>
-    /// An ICommand that hands its parameter, as T, to an action.
-    /// </summary>
     public class RelayCommand<T> : ICommand
     {
         private readonly Action<T> _execute;

@@ -4,9 +4,6 @@ using System.Collections.Concurrent;
 
 namespace Teltonika.WPF.Base
 {
-    /// <summary>
-    /// Services shared by name across the program.
-    /// </summary>
     public static class ResourceLocator
     {
         private static readonly ConcurrentDictionary<string, object> Resources = new ConcurrentDictionary<string, object>();

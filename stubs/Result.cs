@@ -2,9 +2,6 @@
 // operation, either a success or a failure with an error text.
 namespace Teltonika.Functional
 {
-    /// <summary>
-    /// The outcome of an operation that gives no value.
-    /// </summary>
     public class Result
     {
         protected Result(bool isSuccess, string error)
@@ -19,19 +16,9 @@ namespace Teltonika.Functional
 
         public string Error { get; }
 
-        public static Result Ok()
-        {
-            return new Result(true, null);
-        }
-
         public static Result<T> Ok<T>(T value)
         {
             return new Result<T>(true, null, value);
-        }
-
-        public static Result Fail(string error)
-        {
-            return new Result(false, error);
         }
 
         public static Result<T> Fail<T>(string error)

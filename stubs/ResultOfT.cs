@@ -2,9 +2,6 @@
 // operation that gives a value when it succeeds.
 namespace Teltonika.Functional
 {
-    /// <summary>
-    /// The outcome of an operation; Value is set only on success.
-    /// </summary>
     public class Result<T> : Result
     {
         internal Result(bool isSuccess, string error, T value)

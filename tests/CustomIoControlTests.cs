@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -8,37 +7,37 @@ using Configuration.Generator.Shared.XmlModels;
 using Teltonika.Functional;
 using UI.Core.Factory.Controls;
 using Xunit;
+using DeviceConfiguration = Configuration.Generator.Shared.XmlModels.Configuration;
 
 namespace UI.Core.Tests
 {
     public class CustomIoControlTests : DeviceTestBase, IConfigurationProvider
     {
-        private readonly Configuration.Generator.Shared.XmlModels.Configuration _configuration =
-            new Configuration.Generator.Shared.XmlModels.Configuration
+        private readonly DeviceConfiguration _configuration = new DeviceConfiguration
+        {
+            IoConfigurations =
             {
-                IoConfigurations = new List<IoConfiguration>
+                new IoConfiguration
                 {
-                    new IoConfiguration
+                    IoItems =
                     {
-                        IoItems = new List<IoItem>
-                        {
-                            new IoItem { Name = "Fuel level", IoId = 1, CustomIoItemName = "Fuel" },
-                            new IoItem { Name = "Door 1", IoId = 2, CustomIoItemName = "Doors" },
-                            new IoItem { Name = "Ignition", IoId = 3 }
-                        }
-                    },
-                    new IoConfiguration
+                        new IoItem { Name = "Fuel level", IoId = 1, CustomIoItemName = "Fuel" },
+                        new IoItem { Name = "Door 1", IoId = 2, CustomIoItemName = "Doors" },
+                        new IoItem { Name = "Ignition", IoId = 3 }
+                    }
+                },
+                new IoConfiguration
+                {
+                    IoItems =
                     {
-                        IoItems = new List<IoItem>
-                        {
-                            new IoItem { Name = "Fuel rate", IoId = 4, CustomIoItemName = "Fuel" },
-                            new IoItem { Name = "Fuel used", IoId = 5, CustomIoItemName = "Fuel" }
-                        }
+                        new IoItem { Name = "Fuel rate", IoId = 4, CustomIoItemName = "Fuel" },
+                        new IoItem { Name = "Fuel used", IoId = 5, CustomIoItemName = "Fuel" }
                     }
                 }
-            };
+            }
+        };
 
-        public Result<Configuration.Generator.Shared.XmlModels.Configuration> Provide()
+        public Result<DeviceConfiguration> Provide()
         {
             return Result.Ok(_configuration);
         }

@@ -8,7 +8,6 @@ namespace UI.Core.Conventions
     [Flags]
     public enum StatusProtocolFeatures
     {
-        None = 0,
         FileUploadByPathSupported = 1,
         FileInfoRequestSupported = 2
     }
