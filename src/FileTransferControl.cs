@@ -48,7 +48,7 @@ namespace UI.Core.Factory.Controls
             FileInfoCommand = new AsyncCommand(OnGetFileInfo);
             DeleteCommand = new AsyncCommand(OnFileDelete);
             _commandExecutor = ResourceLocator.Find<CommandExecutor>(nameof(CommandExecutor));
-            _label = label;
+            _label = label ?? string.Empty;
             _fileInDevicePath = path;
             // The extension of the device path drives the file dialog filters, so a path with no
             // extension yields a filter of "*" with an empty suffix.

@@ -47,6 +47,12 @@ namespace UI.Core.Tests
         }
 
         [Fact]
+        public void LocalizationKeyOfControlWithNoLabelHasEmptySegment()
+        {
+            Assert.Equal("fileTransfer.", FileTransferControl.Create(new UiControl { Path = DevicePath }).LocalizationKey);
+        }
+
+        [Fact]
         public async Task DeleteNotifiesSuccessAndClearsFileInfo()
         {
             await _control.DeleteCommand.ExecuteAsync(null);
