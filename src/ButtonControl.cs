@@ -10,6 +10,7 @@ using Teltonika.WPF.Base;
 using UI.Core.Communication;
 using UI.Core.Communication.Events.Notification;
 using UI.Core.Communication.Models;
+using UI.Core.EventMessenger;
 using UI.Core.Helpers;
 using UI.Core.Helpers.Enums.AdvancedCommand;
 using UI.Core.Localization;
@@ -115,13 +116,13 @@ namespace UI.Core.Factory.Controls
             Result<string> result = await _commandExecutor.OnExecuteDynamicCommand(cancellationToken, args);
             if (result.IsFailure)
             {
-                EventMessenger.Messenger.Instance.Send(MessageNotificationEventArgs.Failure(result.Error));
+                Messenger.Instance.Send(MessageNotificationEventArgs.Failure(result.Error));
             }
             else
             {
                 // A response text, when present, is appended in brackets after the fixed success
                 // message.
-                EventMessenger.Messenger.Instance.Send(MessageNotificationEventArgs.Success(string.IsNullOrEmpty(result.Value)
+                Messenger.Instance.Send(MessageNotificationEventArgs.Success(string.IsNullOrEmpty(result.Value)
                     ? OkMessage
                     : $"{OkMessage}({result.Value})"));
             }
