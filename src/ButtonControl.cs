@@ -106,7 +106,7 @@ namespace UI.Core.Factory.Controls
             {
                 RequestId = _requestId,
                 PayloadBytes = _payload,
-                ResponseAckId = (ushort)_responseAckId == 0
+                ResponseAckId = _responseAckId == 0
                     ? (ResponseId)(ushort)((ushort)_requestId + 1)
                     : _responseAckId,
                 ResponseNackId = _responseNackId,
