@@ -75,10 +75,10 @@ namespace UI.Core.Factory.Controls
             foreach (var ioDependencyItem in Items)
             {
                 ioDependencyItem.IoProperty.SelectionChanged +=
-                    (s, a) =>
+                    (sender, args) =>
                     {
-                        var unselectedItem = a.RemovedItems.Cast<SelectableDynamicPropertyBase<int>>().FirstOrDefault();
-                        var selectedItem = a.AddedItems.Cast<SelectableDynamicPropertyBase<int>>().FirstOrDefault();
+                        var unselectedItem = args.RemovedItems.Cast<SelectableDynamicPropertyBase<int>>().FirstOrDefault();
+                        var selectedItem = args.AddedItems.Cast<SelectableDynamicPropertyBase<int>>().FirstOrDefault();
 
                         // The dropdown that changed keeps its own list unchanged; only the other
                         // pairs are updated.
